@@ -105,9 +105,6 @@ public class Enemy : MonoBehaviour {
     public virtual void Start() {
         player = GameObject.FindGameObjectWithTag("Player").transform;
         audioSource = GetComponent<AudioSource>();
-
-        if (regrowth) StartCoroutine(Regrowth());
-        curHealth = health;
     }
 
     public virtual void OnCreate(bool spawning) {
@@ -117,6 +114,7 @@ public class Enemy : MonoBehaviour {
 
         invulnerable = true;
         dead = false;
+        regrown = false;
         spawn = spawning;
         curHealth = health;
 

@@ -33,12 +33,13 @@ public class PopTests : GameTest {
     }
 
     [Fact]
-    public void TypedDamageWaitsOutTheFirstFrameAndAProjectileHitsABloonOnce() {
+    public void TypedDamageWaitsOutTheFirstFrameCarriedDamageHoldsAndAProjectileHitsABloonOnce() {
         StartLevel();
         var red = Bloon<Enemy>("Red", 2);
         var bloon = (Enemy)MarchingBytes.EasyObjectPool.instance.GetObjectFromPool("Red", Vector3.zero, Quaternion.identity).GetComponent<Enemy>();
         bloon.OnCreate(false);
         bloon.ReceiveDamage(5, "Sharp", null, false, false);
+        bloon.ReceiveDamage(1, "", null, false, false);
         Assert.True(bloon.gameObject.activeSelf);
         Frames(2);
         var dart = new GameObject("Dart").AddComponent<Projectile>();
@@ -46,7 +47,6 @@ public class PopTests : GameTest {
         bloon.ReceiveDamage(5, "Sharp", dart, false, false);
         Frames(1);
         Assert.True(bloon.gameObject.activeSelf);
-        bloon.ReceiveDamage(1, "", null, false, false);
         bloon.ReceiveDamage(1, "Sharp", null, false, false);
         Frames(1);
         Assert.False(bloon.gameObject.activeSelf);
@@ -61,9 +61,6 @@ public class PopTests : GameTest {
         (red.regrowth, red.parentBloon, red.altBloon) = (true, blue.gameObject, plain.gameObject);
         (blue.regrowth, blue.bloonsToSpawn) = (true, new[] { red.gameObject });
 
-        // A warmed pool: a copy's first life also runs Start, which starts a second regrowth.
-        Spawn(red, Vector3.zero).DisableNow();
-        Frames(1);
         Spawn(blue, Vector3.zero).ReceiveDamage(1, "Sharp", null, false, false);
         Frames(1);
         Assert.Equal(1, Active("Red"));
@@ -78,6 +75,8 @@ public class PopTests : GameTest {
         child.ReceiveDamage(1, "Sharp", null, false, true);
         Frames(1);
         Assert.Equal((0, 0, 1), (Active("Red"), Active("Blue"), Active("Plain Red")));
+        Spawn(blue, Vector3.zero).ReceiveDamage(1, "Sharp", null, false, false);
+        Assert.Equal(money + 1, Currency.instance.currency);
     }
 
     [Fact]

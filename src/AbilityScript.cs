@@ -16,6 +16,11 @@ public class AbilityScript : MonoBehaviour {
         placeObject = GetComponent<PlaceObject>();
     }
 
+    // Switching the object off stops the cooldown that PlaceObject started on it.
+    private void OnEnable() {
+        reloading = false;
+    }
+
     private void Update() {
         if (PauseScript.instance.paused) return;
 

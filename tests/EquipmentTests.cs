@@ -25,7 +25,7 @@ public class AbilityTests : GameTest {
     public void TheKeyPlacesUnderThePlayerThenCoolsDownAndTheOldestGoes() {
         StartLevel();
         Ground(new Vector3(0, -10, 0));
-        Ability(true, 5);
+        var ability = Ability(true, 5);
         Frames(1);
         Press(KeyCode.Q);
         var first = Assert.Single(Placed());
@@ -38,6 +38,10 @@ public class AbilityTests : GameTest {
         Press(KeyCode.Q);
         Assert.Equal(2, Placed().Length);
         Assert.True(first == null);
+        ability.SetActive(false);
+        ability.SetActive(true);
+        Press(KeyCode.Q);
+        Assert.Single(Placed());
     }
 
     [Fact]

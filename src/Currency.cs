@@ -28,11 +28,9 @@ public class Currency : MonoBehaviour {
     }
 
     public void CashBack() {
-        // The refund is paid before moneySpent is zeroed, so the sell label still shows the old
-        // amount until the next update.
         UpdateCurrency(moneyBack);
-        UpdateCashBack();
         moneySpent = 0;
+        UpdateCashBack();
         moneyBack = 0;
     }
 }

@@ -47,7 +47,7 @@ public class InteractObject : MonoBehaviour {
 
         // Sell points show the current refund, other points show the price.
         if (interactType == InteractType.sellUpgrades) {
-            text = $"{interactText} (${currencyScript.moneySpent})";
+            text = $"{interactText} (${currencyScript.moneyBack})";
         }
         else {
             text = $"{interactText} (${cost})";

@@ -47,8 +47,10 @@ public class ShopTests : GameTest {
         Assert.Equal("", Hud("Interact").text);
 
         WalkTo(sell);
+        Assert.Equal("Sell ($49)", Hud("Interact").text);
         Press(KeyCode.F);
         Assert.Equal(599, Currency.instance.currency);
+        Assert.Equal("$0", Hud("Sell").text);
         Assert.Same(DartMonkey.gameObject, EquipmentScript.instance.currentWeapon);
         Assert.True(DartMonkey.gameObject.activeSelf && !crossbow.activeSelf);
     }

@@ -115,7 +115,9 @@ public static class Level {
 
         var spawner = new GameObject("Wave Spawner").AddComponent<WaveSpawner>();
         spawner.timeBetweenWaves = 1;
-        spawner.waves = new[] { Wave((red, 3)), Wave((blue, 2)), Wave((blue, 3), (red, 3)) };
+        var waves = new[] { Wave((red, 3)), Wave((blue, 2)), Wave((blue, 3), (red, 3)) };
+        spawner.waves = new WaveSpawner.Wave[100]; // a wave for every round up to the last one, 100
+        for (int i = 0; i < spawner.waves.Length; i++) spawner.waves[i] = waves[i % waves.Length];
         spawner.spawnPoints = new[] { Point(-2, 12), Point(0, 14), Point(2, 12) };
         spawner.waveNumberText = Text("Round");
         spawner.waveNumberTextDefeat = Text("Defeat round");

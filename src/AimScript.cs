@@ -37,6 +37,8 @@ public class AimScript : MonoBehaviour {
         if(crosshair != null) crosshair.SetActive(true);
         // Restores the normal crosshair and weapon sway if disabled mid-aim.
         weaponScript.weaponMovement.moveAmount = 0.8f;
+        // Also ends the zoom, the scope and the aim's blowback if disabled mid-aim.
+        if (aimingIn) AimOut();
     }
 
     bool aimingIn;

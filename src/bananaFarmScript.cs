@@ -34,7 +34,7 @@ public class BananaFarmScript : MonoBehaviour {
             var z = spawnPoint.position.z + Mathf.Cos((angle * Mathf.PI) / 180) * radius;
 
 
-            Vector3 pos = new Vector3(x, 0, z);
+            Vector3 pos = new Vector3(x, spawnPoint.position.y, z);
 
             Vector3 dir = (pos - spawnPoint.position).normalized;
 

@@ -98,7 +98,8 @@ public class Enemy : MonoBehaviour {
             transform.position = hit.position + offsetVector;
         }
 
-
+        // A path follower heads for its current point once it has risen.
+        if (followPath && nav.isOnNavMesh) nav.SetDestination(points[destPoint].position);
     }
 
     // Use this for initialization
@@ -115,6 +116,7 @@ public class Enemy : MonoBehaviour {
         invulnerable = true;
         dead = false;
         regrown = false;
+        childLayer = 0;
         spawn = spawning;
         curHealth = health;
 
@@ -226,15 +228,12 @@ public class Enemy : MonoBehaviour {
     int destPoint = 0;
 
     /// <summary>
-    /// Runs when the agent has arrived. destPoint is the index of the next point to head for.
+    /// Runs when the agent has arrived. destPoint is the index of the point it was heading for.
     /// </summary>
     void GotoNextPoint() {
         // Returns if no points have been set up
         if (points.Length == 0)
             return;
-
-        // Set the agent to go to the currently selected destination.
-        nav.SetDestination(points[destPoint].position);
 
         // Choose the next point in the array as the destination,
         // leaving the path and hurting the player at the last one.
@@ -243,6 +242,7 @@ public class Enemy : MonoBehaviour {
             DisableNow();
         } else {
             destPoint++;
+            nav.SetDestination(points[destPoint].position);
         }
     }
 
@@ -262,7 +262,7 @@ public class Enemy : MonoBehaviour {
                 script.followPath = true;
             }
             script.OnCreate(false);
-            // Set after OnCreate, because OnCreate does not reset childLayer.
+            // Set after OnCreate, because OnCreate resets childLayer and regrown.
             script.childLayer = childLayer - 1;
             script.regrown = true;
             DisableNow();
@@ -292,12 +292,12 @@ public class Enemy : MonoBehaviour {
         if (regrowth & regrowthBlock) {
             GameObject bloon = EasyObjectPool.instance.GetObjectFromPool(altBloon.name, transform.position, transform.rotation);
             Enemy script = bloon.GetComponent<Enemy>();
-            script.OnCreate(false);
             if (followPath) {
                 script.destPoint = destPoint;
                 script.points = points;
                 script.followPath = true;
             }
+            script.OnCreate(false);
             if (tag != "MOAB") {
                 script.stunDur = stunDur;
             }

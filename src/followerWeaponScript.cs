@@ -67,7 +67,7 @@ public class FollowerWeaponScript : Weapon {
             float random2 = Random.Range(-spread, spread);
             float random3 = Random.Range(-spread, spread);
 
-            Vector3 target = transform.forward;
+            Vector3 target = spawnProjPoint.position + transform.forward;
 
             if (followerScript.target) {
                 NavMeshAgent targetNav = followerScript.target.GetComponent<NavMeshAgent>();

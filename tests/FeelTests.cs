@@ -27,6 +27,10 @@ public class FeelTests : GameTest {
         Frames(1);
         Assert.True(!anim.GetBool("Zoom") && !aim.scopeCrosshair.activeSelf && aim.crosshair.activeSelf);
         Assert.Equal((1f, 0.8f), (dart.blowBackMult, dart.weaponMovement.moveAmount));
+        Frames(1, KeyCode.Mouse1);
+        aim.enabled = false;
+        Assert.True(!anim.GetBool("Zoom") && !aim.scopeCrosshair.activeSelf && dart.blowBackMult == 1);
+        aim.enabled = true;
 
         float restX = dart.transform.localPosition.x;
         EngineHost.SetAxis("Mouse X", 20);

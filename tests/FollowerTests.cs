@@ -29,6 +29,11 @@ public class FollowerTests : GameTest {
         var followers = Object.FindObjectsOfType<FollowerScript>();
         Assert.Equal(2, followers.Length);
         Assert.All(followers, f => Assert.Same(holder.transform, f.player));
+        var hand = followers[0].followerWeaponScript;
+        hand.transform.position = new Vector3(5, 0, 0);
+        hand.StartCoroutine(hand.SpawnProjectile());
+        Assert.True(Find<Projectile>().transform.forward.z > 0.9f);
+        hand.transform.localPosition = Vector3.zero;
 
         var bloon = Spawn(Bloon<Enemy>("Red", 1), new Vector3(5, 0, 0));
         Frames(10);

@@ -75,6 +75,9 @@ public class PopTests : GameTest {
         child.ReceiveDamage(1, "Sharp", null, false, true);
         Frames(1);
         Assert.Equal((0, 0, 1), (Active("Red"), Active("Blue"), Active("Plain Red")));
+        Spawn(red, Vector3.zero);
+        Seconds(3.1f);
+        Assert.Equal(0, Active("Blue"));
         Spawn(blue, Vector3.zero).ReceiveDamage(1, "Sharp", null, false, false);
         Assert.Equal(money + 1, Currency.instance.currency);
     }

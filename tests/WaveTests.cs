@@ -143,6 +143,7 @@ public class BloonTests : GameTest {
         var bloon = SpawnWaveBloon();
         Seconds(6);
         Assert.Equal("199", Hud("Health").text);
+        Assert.Equal(8, bloon.transform.position.z, 0);
         Assert.False(bloon.gameObject.activeSelf);
     }
 

@@ -27,7 +27,7 @@ public static class Level {
         manager.StartGame();
     }
 
-    static GameObject Child(GameObject parent, string name) {
+    public static GameObject Child(GameObject parent, string name) {
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform);
         return child;

@@ -6,7 +6,7 @@ public class AbilityTests : GameTest {
     static GameObject Ability(bool underPlayer, float range) {
         GameObject ability = null;
         EngineHost.Build(() => {
-            ability = Child(Player, "Ability");
+            ability = Level.Child(Player, "Ability");
             var place = ability.AddComponent<PlaceObject>();
             EngineHost.Set(place, "range", range);
             EngineHost.Set(place, "maxNumberObjects", 2f);
@@ -68,7 +68,7 @@ public class AbilityTests : GameTest {
 
 public class EquipmentTests : GameTest {
     static T WithRenderer<T>(T prefab) where T : Enemy {
-        var model = Child(prefab.gameObject, "Model").AddComponent<MeshRenderer>();
+        var model = Level.Child(prefab.gameObject, "Model").AddComponent<MeshRenderer>();
         if (prefab is CamoEnemy camo) camo.camoRenderers = new Renderer[] { model };
         if (prefab is CamoMoabScript moab) moab.camoRenderers = new Renderer[] { model };
         return prefab;
@@ -159,7 +159,7 @@ public class EquipmentTests : GameTest {
         Ground(new Vector3(4, -10, 4));
         GameObject placer = null;
         EngineHost.Build(() => {
-            placer = Child(Player, "Place Tack Shooter");
+            placer = Level.Child(Player, "Place Tack Shooter");
             var place = placer.AddComponent<PlaceTackShooterScript>();
             EngineHost.Set(place, "range", 5f);
             EngineHost.Set(place, "maxNumberObjects", 1f);

@@ -53,7 +53,7 @@ public class FeelTests : GameTest {
 
 public class UpgradeTests : GameTest {
     static UpgradeButtonScript Button(GameObject menu, string name, bool open) {
-        var go = Child(menu, name);
+        var go = Level.Child(menu, name);
         go.AddComponent<Button>().interactable = open;
         var button = go.AddComponent<UpgradeButtonScript>();
         (button.upgradeName, button.mediumCost, button.interactableFromStart) = (name, 100, open);
@@ -81,7 +81,7 @@ public class UpgradeTests : GameTest {
         var sell = menu.AddComponent<SellButtonScript>();
         sell.upgradePathScripts = new[] { Path(first, second), first.otherPathScripts[0] };
         sell.sellAmountText = Hud("Sell");
-        var crossbow = Child(menu, "Crossbow");
+        var crossbow = Level.Child(menu, "Crossbow");
         EquipmentScript.instance.weapons = new[] { EquipmentScript.instance.weapons[0], crossbow };
         Frames(1);
         return (first, second, other, sell);

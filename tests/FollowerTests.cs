@@ -13,7 +13,7 @@ public class FollowerTests : GameTest {
         (follower.detectEnemyRadius, follower.attackRange, follower.maxRangeFromPlayer) = (10, 6, 15);
         (follower.movementSpeed, follower.rotationSpeed, follower.enemyLayer) = (3, 5, 1 << LayerMask.NameToLayer("Enemy"));
         follower.nav = prefab.AddComponent<NavMeshAgent>();
-        var weapon = follower.followerWeaponScript = Child(prefab, "Hand").AddComponent<FollowerWeaponScript>();
+        var weapon = follower.followerWeaponScript = Level.Child(prefab, "Hand").AddComponent<FollowerWeaponScript>();
         (weapon.weaponAnim, weapon.projectileVelocity, weapon.pierce, weapon.damage, weapon.attackCooldown) = (false, 20, 1, 1, 1);
         (weapon.followerScript, weapon.spawnProjPoint, weapon.projectile) = (follower, weapon.transform, EngineHost.Prefab("Dart"));
         var dart = weapon.projectile.AddComponent<Projectile>();
@@ -21,7 +21,7 @@ public class FollowerTests : GameTest {
 
         GameObject holder = null;
         EngineHost.Build(() => {
-            holder = Child(Player, "Follower Spawner");
+            holder = Level.Child(Player, "Follower Spawner");
             var spawner = holder.AddComponent<SpawnFollowersScript>();
             EngineHost.Set(spawner, "numberOfFollowersToSpawn", 2);
             EngineHost.Set(spawner, "followerToSpawn", prefab);
@@ -72,10 +72,10 @@ public class SceneryTests : GameTest {
     public void TreesGravesAndSoundsAreRandomisedWithinTheirBounds() {
         StartLevel();
         var forest = new GameObject("Forest").AddComponent<RandomiseTrees>();
-        var tree = Child(forest.gameObject, "Tree").transform;
+        var tree = Level.Child(forest.gameObject, "Tree").transform;
         (forest.trees, forest.minScale, forest.maxScale) = (new[] { tree }, 2, 3);
         var graves = new GameObject("Graves").AddComponent<RandomiseGraves>();
-        var grave = Child(graves.gameObject, "Grave").transform;
+        var grave = Level.Child(graves.gameObject, "Grave").transform;
         var pitch = new GameObject("Sound").AddComponent<RandomisePitch>();
         pitch.audioSource = pitch.gameObject.AddComponent<AudioSource>();
         Frames(1);

@@ -35,12 +35,6 @@ public abstract class GameTest {
     protected static GameObject Player => GameObject.FindGameObjectWithTag("Player");
     protected static Weapon DartMonkey => EquipmentScript.instance.weapons[0].GetComponent<Weapon>();
 
-    protected static GameObject Child(GameObject parent, string name) {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
     protected static GameObject At(string name, Vector3 position) {
         var go = new GameObject(name);
         go.transform.position = position;

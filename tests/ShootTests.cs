@@ -94,7 +94,7 @@ public class ShootTests : GameTest {
 public class SpecialWeaponTests : GameTest {
     static T Held<T>(string name) where T : Weapon {
         DartMonkey.gameObject.SetActive(false);
-        var weapon = Child(Camera.main.gameObject, name).AddComponent<T>();
+        var weapon = Level.Child(Camera.main.gameObject, name).AddComponent<T>();
         weapon.transform.localPosition = Vector3.zero;
         (weapon.damage, weapon.damageType, weapon.attackCooldown) = (1, "Sharp", 0.5f);
         return weapon;
@@ -179,9 +179,9 @@ public class SpecialWeaponTests : GameTest {
         var bomb = bombs.projectile.AddComponent<Projectile>();
         (bomb.gravity, bomb.lifeTime) = (false, 2);
         var moab = Bloon<MoabScript>("MOAB", 500, "MOAB");
-        moab.stickyBomb = Child(moab.gameObject, "Bomb").AddComponent<MeshRenderer>();
+        moab.stickyBomb = Level.Child(moab.gameObject, "Bomb").AddComponent<MeshRenderer>();
         moab.stickyBomb.enabled = false;
-        moab.masterStickyBomb = Child(moab.gameObject, "Master Bomb").AddComponent<MeshRenderer>();
+        moab.masterStickyBomb = Level.Child(moab.gameObject, "Master Bomb").AddComponent<MeshRenderer>();
         moab.stickyBombExplosion = moab.masterStickyBombExplosion = EngineHost.Prefab("Boom");
         var red = Spawn(Bloon<Enemy>("Red", 1), new Vector3(0, 1.6f, 10));
         Seconds(0.5f);

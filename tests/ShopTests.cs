@@ -13,7 +13,7 @@ public class ShopTests : GameTest {
     }
 
     static GameObject AddWeapon(string name) {
-        var weapon = Child(DartMonkey.transform.parent.gameObject, name);
+        var weapon = Level.Child(DartMonkey.transform.parent.gameObject, name);
         weapon.AddComponent<Weapon>();
         weapon.SetActive(false);
         EquipmentScript.instance.weapons = new[] { EquipmentScript.instance.weapons[0], weapon };

@@ -35,6 +35,8 @@ public abstract class GameTest {
     protected static GameObject Player => GameObject.FindGameObjectWithTag("Player");
     protected static Weapon DartMonkey => EquipmentScript.instance.weapons[0].GetComponent<Weapon>();
 
+    protected static RaycastHit HitOn(Enemy bloon) => new RaycastHit { collider = bloon.GetComponent<Collider>(), point = bloon.transform.position };
+
     protected static GameObject At(string name, Vector3 position) {
         var go = new GameObject(name);
         go.transform.position = position;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class PopTests : GameTest {
-    static RaycastHit HitOn(Enemy bloon) => new RaycastHit { collider = bloon.GetComponent<Collider>(), point = bloon.transform.position };
     static int Active(string name) => GameObject.FindObjectsOfType<Enemy>().Count(e => e.name == name + "(Clone)");
 
     [Fact]

@@ -100,8 +100,6 @@ public class SpecialWeaponTests : GameTest {
         return weapon;
     }
 
-    static RaycastHit HitOn(Enemy bloon) => new RaycastHit { collider = bloon.GetComponent<Collider>(), point = bloon.transform.position };
-
     [Fact]
     public void ACrossbowCritsInsteadOfTheNormalHitAtItsChance() {
         StartLevel();

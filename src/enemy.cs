@@ -135,7 +135,6 @@ public class Enemy : MonoBehaviour {
         lerpTime = 0f;
 
         if (nav != null && spawn) {
-            float offset = nav.baseOffset;
             startPosition = transform.position;
             endPosition = new Vector3(startPosition.x, startPosition.y + spawnHeight, startPosition.z);
             destPoint = 0;

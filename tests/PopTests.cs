@@ -34,8 +34,8 @@ public class PopTests : GameTest {
     [Fact]
     public void TypedDamageWaitsOutTheFirstFrameCarriedDamageHoldsAndAProjectileHitsABloonOnce() {
         StartLevel();
-        var red = Bloon<Enemy>("Red", 2);
-        var bloon = (Enemy)MarchingBytes.EasyObjectPool.instance.GetObjectFromPool("Red", Vector3.zero, Quaternion.identity).GetComponent<Enemy>();
+        Bloon<Enemy>("Red", 2);
+        var bloon = MarchingBytes.EasyObjectPool.instance.GetObjectFromPool("Red", Vector3.zero, Quaternion.identity).GetComponent<Enemy>();
         bloon.OnCreate(false);
         bloon.ReceiveDamage(5, "Sharp", null, false, false);
         bloon.ReceiveDamage(1, "", null, false, false);

@@ -124,7 +124,7 @@ namespace UnityEngine {
     public static class Random {
         static readonly System.Random generator = new System.Random();
         /// <summary>From 0 to 1, both included.</summary>
-        public static float value => (float)generator.Next(0, 16777217) / 16777216f;
+        public static float value => generator.Next(0, 16777217) / 16777216f;
         /// <summary>From min up to max, max left out.</summary>
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
         public static float Range(float min, float max) => min + (max - min) * value;
